@@ -4,6 +4,8 @@ using System;
 using System.Linq;
 using System.Reflection;
 
+[assembly: MelonInfo(typeof(FusionSilenceJoinLeave.MainMod), "FusionSilenceJoinLeave", "1.0.0", "FusionSilenceJoinLeave")]
+
 namespace FusionSilenceJoinLeave
 {
     public class MainMod : MelonMod
