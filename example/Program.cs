@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using BoneLib.BoneMenu;
+using LabFusion.Network;
 using MelonLoader;
 
 namespace Example
@@ -23,13 +24,15 @@ namespace Example
         public static void Start()
         {
             Assembly.Load("BoneLib");
+            Assembly.Load("LabFusion");
             var info = Assembly.Load("FusionSilenceJoinLeave").GetCustomAttribute<MelonInfoAttribute>();
             var mod = (MelonMod)Activator.CreateInstance(info.SystemType);
             mod.OnInitializeMelon();
             mod.OnLateInitializeMelon();
         }
 
-        /// <summary>Runs one command: "toggle LABEL" presses that toggle of the mod's menu page.</summary>
+        /// <summary>Runs one command: "toggle LABEL" presses that toggle of the mod's menu page; the
+        /// others fire the multiplayer notices as the game would.</summary>
         public static void Run(string line)
         {
             var parts = line.Trim().Split(' ', 2);
@@ -46,6 +49,21 @@ namespace Example
                     }
                     toggle.Press();
                     Console.WriteLine($"{toggle.ElementName}: {toggle.Value}");
+                    break;
+                case "joined":
+                    NetworkNotifications.SendPlayerJoinedNotification(argument);
+                    break;
+                case "left":
+                    NetworkNotifications.SendPlayerLeftNotification(argument);
+                    break;
+                case "server":
+                    NetworkNotifications.SendJoinedServerNotification();
+                    break;
+                case "disconnected" when argument == null:
+                    NetworkNotifications.SendDisconnectedNotification();
+                    break;
+                case "disconnected":
+                    NetworkNotifications.SendDisconnectedNotification(argument);
                     break;
                 default:
                     Console.WriteLine($"Unknown command: {line}");

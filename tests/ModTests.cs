@@ -60,4 +60,18 @@ public class ModTests : IDisposable
         Assert.Equal("Block Player Left: True\n", Run("toggle Block Player Left"));
         Assert.Contains("No toggle", Run("toggle Block Nothing"));
     }
+
+    [Fact]
+    public void AMutedNoticeIsSkippedWhileAnUnmutedOneIsShown()
+    {
+        Assert.Contains("Hooked: NetworkNotifications.SendDisconnectedNotification", Run(Program.Start));
+        Assert.Equal("", Run("joined Alice"));
+        Assert.Equal("Notification: You were disconnected.\n", Run("disconnected"));
+        Assert.Equal("Notification: You were disconnected: kicked\n", Run("disconnected kicked"));
+
+        Run("toggle Block Player Joined");
+        Assert.Equal("Notification: Carol joined the server.\n", Run("joined Carol"));
+        Run("toggle Block Server Disconnect");
+        Assert.Equal("", Run("disconnected") + Run("disconnected kicked"));
+    }
 }
