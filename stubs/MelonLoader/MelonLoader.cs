@@ -43,7 +43,7 @@ namespace MelonLoader
         public static string FilePath => Path.Combine("UserData", "MelonPreferences.cfg");
 
         public static MelonPreferences_Category CreateCategory(string identifier, string displayName)
-            => new MelonPreferences_Category { identifier = identifier };
+            => new MelonPreferences_Category { identifier = identifier, saved = Load().GetValueOrDefault(identifier) };
 
         // The file's categories in order, each with its keys and values.
         internal static Dictionary<string, Dictionary<string, string>> Load()
@@ -66,14 +66,14 @@ namespace MelonLoader
     public class MelonPreferences_Category
     {
         internal string identifier;
+        internal Dictionary<string, string> saved;
         private readonly List<(string Key, Func<string> Text)> entries = new List<(string, Func<string>)>();
 
         public MelonPreferences_Entry<T> CreateEntry<T>(string identifier, T default_value, string display_name, string description)
         {
             var entry = new MelonPreferences_Entry<T> { Value = default_value };
             var converter = TypeDescriptor.GetConverter(typeof(T));
-            if (MelonPreferences.Load().TryGetValue(this.identifier, out var saved)
-                && saved.TryGetValue(identifier, out var text) && converter.IsValid(text))
+            if (saved != null && saved.TryGetValue(identifier, out var text) && converter.IsValid(text))
                 entry.Value = (T)converter.ConvertFromInvariantString(text);
             entries.Add((identifier, () => converter.ConvertToInvariantString(entry.Value)));
             return entry;
@@ -84,7 +84,7 @@ namespace MelonLoader
         {
             var categories = MelonPreferences.Load();
             categories[identifier] = entries.ToDictionary(e => e.Key, e => e.Text());
-            Directory.CreateDirectory("UserData");
+            Directory.CreateDirectory(Path.GetDirectoryName(MelonPreferences.FilePath));
             File.WriteAllLines(MelonPreferences.FilePath, categories.SelectMany(c =>
                 c.Value.Select(e => $"{e.Key} = {e.Value}").Prepend($"[{c.Key}]").Append("")));
         }
