@@ -44,7 +44,7 @@ namespace FusionSilenceJoinLeave
             try
             {
                 // Locate LabFusion.Network.NetworkNotifications using AccessTools.TypeByName (scans all loaded assemblies)
-                Type networkNotificationsType = HarmonyLib.AccessTools.TypeByName("LabFusion.Network.NetworkNotifications");
+                Type networkNotificationsType = AccessTools.TypeByName("LabFusion.Network.NetworkNotifications");
                 if (networkNotificationsType != null)
                 {
                     PatchMethod(networkNotificationsType, "SendPlayerJoinedNotification", "Prefix_PlayerJoined", new Type[] { typeof(string) });
@@ -75,8 +75,8 @@ namespace FusionSilenceJoinLeave
                 // An empty array selects the zero-argument overload. Null looks the method up by
                 // name alone, which cannot tell overloads apart.
                 MethodInfo targetMethod = parameters != null 
-                    ? HarmonyLib.AccessTools.Method(targetType, methodName, parameters)
-                    : HarmonyLib.AccessTools.Method(targetType, methodName);
+                    ? AccessTools.Method(targetType, methodName, parameters)
+                    : AccessTools.Method(targetType, methodName);
 
                 if (targetMethod == null)
                 {
